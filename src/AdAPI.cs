@@ -159,6 +159,7 @@ namespace Velleza.Plugin.Ad
                 {
                     MediationNetwork = "ironsource",
                     Revenue = (double)impressionData.Revenue,
+                    Currency = "USD",
                     AdNetwork = impressionData.AdNetwork,
                     AdUnit = impressionData.AdUnit,
                     AdType = "RewardedVideo",
