@@ -124,11 +124,14 @@ namespace Velleza.Plugin.Ad
         public void LoadRewardedVideo(string placementName)
         {
 
-            // No ad is requested here; after about 100 ms OnRewardedReady fires on a thread-pool
-            // thread, not the UI thread, whatever the real availability is.
+            // No ad is requested here; after about 100 ms OnRewardedReady fires on the UI thread
+            // if a video is available.
             Task.Delay(100).ContinueWith((Task t) =>
             {
-                OnRewardedReady?.Invoke();
+                if (IsReady)
+                {
+                    _activity.RunOnUiThread(() => OnRewardedReady?.Invoke());
+                }
             });
 
         }

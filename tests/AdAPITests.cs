@@ -47,14 +47,18 @@ public class AdAPITests
     }
 
     [Fact]
-    public void LoadingARewardedVideoRaisesReady()
+    public void LoadingARewardedVideoRaisesReadyOnlyWhenOneIsAvailable()
     {
         using var ready = new ManualResetEventSlim();
         AdAPI.Singleton.OnRewardedReady = ready.Set;
 
         AdAPI.Singleton.LoadRewardedVideo("Level");
-
         Assert.True(ready.Wait(TimeSpan.FromSeconds(5)));
+
+        ready.Reset();
+        AdAPI.Singleton.ShowRewardedVideo();
+        AdAPI.Singleton.LoadRewardedVideo("Level");
+        Assert.False(ready.Wait(TimeSpan.FromSeconds(1)));
     }
 
     [Fact]
