@@ -93,7 +93,7 @@ namespace Velleza.Plugin.Ad
 			IronSource.SetMetaData("is_child_directed", "false");
 			// Only rewarded video is initialised, so the interstitial members never receive SDK
 			// events.
-			IronSource.Init(activity, appId, new IronSource.AD_UNIT[1] { IronSource.AD_UNIT.RewardedVideo });
+			IronSource.Init(activity, appId, new[] { IronSource.AD_UNIT.RewardedVideo });
 			IronSource.ShouldTrackNetworkState(activity, true);
 		}
 
