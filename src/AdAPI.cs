@@ -126,7 +126,7 @@ namespace Velleza.Plugin.Ad
 
             // No ad is requested here; after about 100 ms OnRewardedReady fires on the UI thread
             // if a video is available.
-            Task.Delay(100).ContinueWith((Task t) =>
+            Task.Delay(100).ContinueWith(_ =>
             {
                 if (IsReady)
                 {
